@@ -11,7 +11,10 @@ public static class ES2
 
     public static bool Exists(string key) => File.Exists(PathOf(key));
 
-    public static void Delete(string key) => File.Delete(PathOf(key));
+    public static void Delete(string key)
+    {
+        if (Exists(key)) File.Delete(PathOf(key));
+    }
 
     public static void Save<T>(T param, string key) => Write(key, Convert.ToString(param, CultureInfo.InvariantCulture));
 
