@@ -252,7 +252,7 @@ namespace UnityEngine
             var type = b.GetType();
             if (!methods.TryGetValue((type, method), out var m))
                 methods[(type, method)] = m = type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            m?.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args.Length == 0 ? null : args, null);
+            m?.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
         }
 
         internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine)
