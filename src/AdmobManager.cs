@@ -102,7 +102,8 @@ public class AdmobManager : MonoBehaviour
 
     private void OnRestartInterstitialClosed(object sender, EventArgs e)
     {
-        // Closing an interstitial loads the next one so a later game over has an ad ready.
+        // Closing an interstitial destroys it and loads the next one so a later game over has an ad ready.
+        restartInterstitial.Destroy();
         RequestGameOverInterstitial();
     }
 

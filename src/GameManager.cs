@@ -265,9 +265,9 @@ public class GameManager : MonoBehaviour
     {
         foreach (var item in movementDetails)
         {
-            // Must use the same spacing as CreateNewItem, or merged planets land off the cell
+            // Must use the same origin and spacing as CreateNewItem, or merged planets land off the cell
             // grid.
-            Vector3 endPos = new Vector3(item.NewColumn + item.NewColumn * distance, item.NewRow + item.NewRow * distance, ZIndex);
+            Vector3 endPos = transform.position + new Vector3(item.NewColumn + item.NewColumn * distance, item.NewRow + item.NewRow * distance, ZIndex);
             var anim = item.GOToAnimatePosition.transform.positionTo(moveAnimDuration, endPos);
             anim.autoRemoveOnComplete = true;
 

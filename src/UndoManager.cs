@@ -105,6 +105,9 @@ public class UndoManager : MonoBehaviour
     public void OnUndoVideoClosed(object sender, EventArgs e)
     {
         BtnState = UndoBtnState.Normal;
+        // A video closed before its reward leaves no charge: the next video is asked for.
+        if (UndoAmount < 1)
+            RequestUndoVideo();
     }
 
     public void OnUndoVideoLoaded(object sender, EventArgs e)

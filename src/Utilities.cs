@@ -23,7 +23,7 @@ public static class Utilities
 		string data = levelDataText.text;
 		// Splitting on both separators with empty entries removed handles CRLF and LF files, so
 		// blank lines never count as rows.
-		string[] lines = data.Split(new string[] { Environment.NewLine, "\n" }, StringSplitOptions.RemoveEmptyEntries);
+		string[] lines = data.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
 
 		// parsing 
 		for (int i = 0; i < Globals.Rows; i++)

@@ -73,6 +73,7 @@ namespace GoogleMobileAds.Api
     public class InterstitialAd : Ad
     {
         public InterstitialAd(string adUnitId) : base("interstitial") { }
+        public void Destroy() => Debug.Log("Ads: interstitial destroyed");
     }
 
     public class RewardBasedVideoAd : Ad
