@@ -62,9 +62,9 @@ public class GameManager : MonoBehaviour
         else
             print(Camera.main.orthographicSize / Screen.height * Screen.width);
 
-        // Any enum value other than zero gives 60 frames per second.
+        // Any enum value other than FPS30 gives 60 frames per second.
         if (isTargetFps)
-            Application.targetFrameRate = (int)targetFps == 0 ? 30 : 60;
+            Application.targetFrameRate = targetFps == FPS.FPS30 ? 30 : 60;
 
     }
 
@@ -236,23 +236,23 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns true when no two neighbouring cells hold equal values. Assumes a 4x4 grid with no
-    /// empty cell, so call it only on a full board.
+    /// Returns true when no two neighbouring cells hold equal values. Assumes a grid with no empty
+    /// cell, so call it only on a full board.
     /// </summary>
     private bool CheckForMoves()
     {
         //if there is no possible moves
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Globals.Rows; i++)
         {
-            for (int j = 0; j < 4; j++)
+            for (int j = 0; j < Globals.Columns; j++)
             {
                 int value = currentMatrix[i, j].Value;
 
-                if (j < 3 && value == currentMatrix[i, j + 1].Value)
+                if (j < Globals.Columns - 1 && value == currentMatrix[i, j + 1].Value)
                     return false;
                 if (j > 0 && value == currentMatrix[i, j - 1].Value)
                     return false;
-                if (i < 3 && value == currentMatrix[i + 1, j].Value)
+                if (i < Globals.Rows - 1 && value == currentMatrix[i + 1, j].Value)
                     return false;
                 if (i > 0 && value == currentMatrix[i - 1, j].Value)
                     return false;
@@ -482,15 +482,15 @@ public class GameManager : MonoBehaviour
     void SaveCurrentMatrixState()
     {
 
-        // The saved board is always 4x4, with 0 for empty cells, whatever Globals says.
-        int[,] matrix = new int[4, 4];
+        // The saved board has 0 for empty cells.
+        int[,] matrix = new int[Globals.Rows, Globals.Columns];
 
         if (currentMatrix == null)
             return;
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Globals.Rows; i++)
         {
-            for (int j = 0; j < 4; j++)
+            for (int j = 0; j < Globals.Columns; j++)
             {
                 if (currentMatrix[i, j] == null)
                     matrix[i, j] = 0;
