@@ -41,16 +41,13 @@ public class AdmobManager : MonoBehaviour
 
     private void Init()
     {
-        string appId = AndroidAppId;
-
-        MobileAds.Initialize(appId);
+        MobileAds.Initialize(AndroidAppId);
 
     }
 
     private void RequestBanner()
     {
-        string adUnitId = bannerId;
-        botBanner = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
+        botBanner = new BannerView(bannerId, AdSize.Banner, AdPosition.Bottom);
         AdRequest request = new AdRequest.Builder()
                                     .AddTestDevice("TEST_DEVICE_ID_1")
                                     .AddTestDevice("TEST_DEVICE_ID_2")
@@ -84,8 +81,7 @@ public class AdmobManager : MonoBehaviour
 
     private void RequestGameOverInterstitial()
     {
-        string adUnitId = restartInterstitialId;
-        restartInterstitial = new InterstitialAd(adUnitId);
+        restartInterstitial = new InterstitialAd(restartInterstitialId);
         AdRequest request = new AdRequest.Builder()
                                     .AddTestDevice("TEST_DEVICE_ID_1")
                                     .AddTestDevice("TEST_DEVICE_ID_2")

@@ -54,11 +54,11 @@ public class UIManager : MonoBehaviour
         }
         if (ES2.Exists("isGrid"))
         {
-            bool isVibrationOn = ES2.Load<bool>("isGrid");
+            bool isGridOn = ES2.Load<bool>("isGrid");
 
-            grid.SetActive(isVibrationOn);
+            grid.SetActive(isGridOn);
 
-            gridToggle.isOn = isVibrationOn;
+            gridToggle.isOn = isGridOn;
         }
 
 

@@ -31,7 +31,7 @@ public static class Utilities
 			string[] splitByPipe = lines[i].Split('|');
 			for (int j = 0; j < Globals.Columns; j++)
 			{
-				matrix[i, j] = splitByPipe[j]; ;
+				matrix[i, j] = splitByPipe[j];
 			}
 		}
 
